@@ -35,7 +35,7 @@ public class ComboCounter : SingletonBehaviour<ComboCounter>
 
 	private int _doubleDamageUntilMove = -1;
 
-	private int _upgradedMovesLeft = -1;
+	private int _upgradedMovesLeft = 0;
 
 	public int CurrentCombo => _currentCombo;
 
@@ -162,8 +162,7 @@ public class ComboCounter : SingletonBehaviour<ComboCounter>
 
 	public void SetUpgradedAmmoFor(int moves)
 	{
-		// Starts from -1, so the first grant of n moves leaves n-1 usable before HasUpgradedAmmo
-		// turns false.
+		// Each grant of n moves leaves n usable before HasUpgradedAmmo turns false.
 		_upgradedMovesLeft += moves;
 	}
 

@@ -201,10 +201,6 @@ public class OfficeArchitype : ScriptableEnum
 	}
 
 	protected static OfficeArchitype __testingArchetypeJarred;
-	/// <summary>
-	/// The accessor name and the name used for the lookup differ. Only the quoted asset name
-	/// decides what is found.
-	/// </summary>
 	public static OfficeArchitype TestingArchetypeJarred
 	{
 		get
@@ -213,7 +209,7 @@ public class OfficeArchitype : ScriptableEnum
 			{
 				// This must match the asset name exactly. Renaming the asset alone makes this
 				// accessor return null.
-				__testingArchetypeJarred = ScriptableEnum.GetValue<OfficeArchitype>( "Testing Archetype Quinlan" );
+				__testingArchetypeJarred = ScriptableEnum.GetValue<OfficeArchitype>( "Testing Archetype Jarred" );
 			}
 			return __testingArchetypeJarred;
 		}

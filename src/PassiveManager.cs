@@ -63,14 +63,13 @@ public class PassiveManager : SingletonBehaviour<PassiveManager> {
     //picks up to 3 passive upgrade cards and offers them to the player
     public void Choose3PassCardUpgrades()
     {
-        // The description panel is shown first; RemovePassiveCards below hides it again when old
-        // cards exist, so with leftover cards the panel ends up hidden.
-        cardDescription.transform.parent.gameObject.SetActive(true);
         //checks if there are any passive cards avaialble, if there are it removes them
         if (activePassiveList.Count > 0)
         {
             RemovePassiveCards();
         }
+        // The description panel is shown after the removal, which hides it.
+        cardDescription.transform.parent.gameObject.SetActive(true);
         List<PassiveCards> passivesToAvailable = new List<PassiveCards>();
         //adds cards that are not already present
         for (int i = 0; i < passiveList.Count; i++)

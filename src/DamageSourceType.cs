@@ -1,0 +1,6 @@
+public enum DamageSourceType
+{
+    None,
+    Leg,
+    Arm
+}

@@ -1,0 +1,5 @@
+public enum DamageType
+{
+    Melee,
+    Force
+}

@@ -1,0 +1,7 @@
+public enum FactionType
+{
+    None,
+    Hero,
+    Enemy,
+    Neutral
+}
