@@ -64,7 +64,8 @@ public class AddForceForTime : MonoBehaviour
             _rigidbody.AddForceAtPosition(force, transform.position + (_localOffset ? transform.TransformDirection(_offset) : _offset), _mode);
         }
         _time -= Time.fixedDeltaTime;
-        if (_time <= 0f)
+        // The margin keeps float leftovers from adding a step: 0.14 s is 7 steps of 0.02.
+        if (_time <= 0.0001f)
         {
             Destroy(this);
         }

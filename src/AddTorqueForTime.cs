@@ -29,14 +29,15 @@ public class AddTorqueForTime : MonoBehaviour
 
     private void FixedUpdate()
     {
-        if (_delay > 0f)
+        // The margins keep float leftovers from adding a step: 0.14 s is 7 steps of 0.02.
+        if (_delay > 0.0001f)
         {
             _delay -= Time.fixedDeltaTime;
             return;
         }
         _rigidbody.AddRelativeTorque(_axis * _speed, ForceMode.Acceleration);
         _time -= Time.fixedDeltaTime;
-        if (_time <= 0f)
+        if (_time <= 0.0001f)
         {
             Destroy(this);
         }

@@ -25,14 +25,17 @@ public class CameraShake : SingletonBehaviour<CameraShake>
         StartCoroutine(Shake(duration, t => new Vector3(Random.Range(-1f, 1f), Random.Range(-1f, 1f)) * amount * Mathf.Min(Mathf.Min(t / fadeIn, 1f), (duration - t) / fadeOut)));
     }
 
+    // Each shake adds and takes back only its own offset, so overlapping shakes end at rest.
     private IEnumerator Shake(float duration, System.Func<float, Vector3> offset)
     {
-        Vector3 start = transform.localPosition;
+        Vector3 last = Vector3.zero;
         for (float t = 0f; t < duration; t += Time.unscaledDeltaTime)
         {
-            transform.localPosition = start + offset(t);
+            Vector3 now = offset(t);
+            transform.localPosition += now - last;
+            last = now;
             yield return null;
         }
-        transform.localPosition = start;
+        transform.localPosition -= last;
     }
 }
