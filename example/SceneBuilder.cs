@@ -41,7 +41,7 @@ public static class SceneBuilder
     public static GameObject Make(string name, Transform parent = null, bool active = true)
     {
         var go = new GameObject(name);
-        go.transform.SetParent(parent);
+        go.transform.SetParent(parent, false);
         go.SetActive(active);
         return go;
     }

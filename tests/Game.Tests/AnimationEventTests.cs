@@ -24,7 +24,6 @@ public class AnimationEventTests : SceneTest
         _me = Character("Me", side, Vector3.zero).Movement;
         _me.ForceFacingDirection(facing);
         // The builder leaves the hand tips at the origin: put them on the hands.
-        _me.LeftHandEnd.localPosition = _me.RightHandEnd.localPosition = Vector3.zero;
         _events = Build<SendAnimationMessages>("Events", null, _me.transform).gameObject;
     }
 

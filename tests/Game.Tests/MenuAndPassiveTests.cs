@@ -52,7 +52,7 @@ public class MenuAndPassiveTests : SceneTest
         Frames(0.05f);
     }
 
-    void Hurt(float amount) => _health.TakeDamage(new Damage(null, amount, DamageType.Melee));
+    void Hurt(float a) => _health.TakeDamage(new Damage(null, a, DamageType.Melee));
 
     static PassiveUI[] Shown() => UnityEngine.Object.FindObjectsOfType<PassiveUI>();
 
@@ -64,7 +64,7 @@ public class MenuAndPassiveTests : SceneTest
         Frames(0.4f);
     }
 
-    static void Submit(Component target) => ExecuteEvents.Execute(target.gameObject, new BaseEventData(EventSystem.current), ExecuteEvents.submitHandler);
+    static void Submit(Component c) => ExecuteEvents.Execute(c.gameObject, new BaseEventData(EventSystem.current), ExecuteEvents.submitHandler);
 
     [Fact]
     public void EscapeTogglesPauseUnlessMenuIsOpen()
@@ -92,9 +92,9 @@ public class MenuAndPassiveTests : SceneTest
         Scene();
         _passives.passiveList = "ABCD".Select(n => Card(n + "")).ToList();
         SpecialAbilities.Instance.CocaineTimeSlow(0.2f);
-        (bool, float, int, int, bool, bool, float) State() => (_menu.isMenuOpen, Time.timeScale, Shown().Length, _cards.childCount,
+        object State() => (_menu.isMenuOpen, Time.timeScale, Shown().Length, _cards.childCount,
             _mutate.activeSelf, _cards.parent.gameObject.activeSelf, _cards.parent.localPosition.y);
-        foreach (int level in new[] { 3, 7, 11, 15, 18, 21, 1, 5, 9, 13, 14, 2, 4 })
+        foreach (int level in new[] { 3, 7, 11, 15, 18, 21, 1, 5, 9, 13, 12, 2, 4 })
         {
             if (level == 2) _upgrades.movesList = Moves(M.Punch);
             if (level == 4) _upgrades.movesList[0].mutatedState = Moves(M.Kick)[0];
@@ -145,8 +145,9 @@ public class MenuAndPassiveTests : SceneTest
         Assert.Equal(1, Offer(after));
         Owned.Clear();
         Assert.Equal(0, Offer(after));
+        Assert.Equal(0, Offer(Card("Max", c => c.maxPromotionLevel = 3)));
 
-        PassiveCards[] more = Enumerable.Range(0, 4).Select(i => Card("More" + i, c => c.moreEnemies = true)).ToArray();
+        PassiveCards[] more = "0123".Select(i => Card("More" + i, c => c.moreEnemies = true)).ToArray();
         Assert.Equal(0, Offer(more));
         Assert.Equal(3, Offer(more[1..]));
         _upgrades.movesList = Moves(M.Ego);
