@@ -55,14 +55,8 @@ public class AddForceForTime : MonoBehaviour
     private void FixedUpdate()
     {
         Vector3 force = _localDirection ? transform.TransformDirection(_force) : _force;
-        if (_offset == Vector3.zero)
-        {
-            _rigidbody.AddForce(force, _mode);
-        }
-        else
-        {
-            _rigidbody.AddForceAtPosition(force, transform.position + (_localOffset ? transform.TransformDirection(_offset) : _offset), _mode);
-        }
+        // At the centre (no offset) this is a plain push with no spin.
+        _rigidbody.AddForceAtPosition(force, transform.position + (_localOffset ? transform.TransformDirection(_offset) : _offset), _mode);
         _time -= Time.fixedDeltaTime;
         // The margin keeps float leftovers from adding a step: 0.14 s is 7 steps of 0.02.
         if (_time <= 0.0001f)

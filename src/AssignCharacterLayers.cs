@@ -11,8 +11,6 @@ public class AssignCharacterLayers : MonoBehaviour
     private int[] _layers;
     private float _dodgeTime;
 
-    public bool IsDodging => _dodgeTime > 0f;
-
     // Dodging again while dodging only resets the time, so the saved layers stay the original ones.
     public void StartDodging(float time)
     {

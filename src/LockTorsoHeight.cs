@@ -7,8 +7,6 @@ public class LockTorsoHeight : MonoBehaviour
 {
     private float _lockTime;
 
-    public bool IsLocked => _lockTime > 0f;
-
     public void LockForTime(AnimationMessageData data)
     {
         _lockTime = data.time;

@@ -45,11 +45,9 @@ namespace UnityEngine
     /// <summary>A data asset; made with CreateInstance, which wakes and enables it.</summary>
     public class ScriptableObject : Object
     {
-        public static T CreateInstance<T>() where T : ScriptableObject => (T)CreateInstance(typeof(T));
-
-        public static ScriptableObject CreateInstance(Type type)
+        public static T CreateInstance<T>() where T : ScriptableObject
         {
-            var so = (ScriptableObject)Activator.CreateInstance(type, true);
+            var so = (T)Activator.CreateInstance(typeof(T), true);
             EngineLoop.AddAsset(so);
             return so;
         }

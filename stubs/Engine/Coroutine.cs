@@ -35,35 +35,24 @@ namespace UnityEngine
     /// <summary>Waits until the end of the current frame.</summary>
     public sealed class WaitForEndOfFrame : YieldInstruction { }
 
-    /// <summary>A wait that holds its coroutine while keepWaiting is true.</summary>
-    public abstract class CustomYieldInstruction : IEnumerator
+    /// <summary>Waits the given seconds of unscaled time: the coroutine runs it as a nested routine that holds while the time lasts.</summary>
+    public class WaitForSecondsRealtime : IEnumerator
     {
-        public abstract bool keepWaiting { get; }
-        public object Current => null;
-        public bool MoveNext() => keepWaiting;
-        public virtual void Reset() { }
-    }
-
-    /// <summary>Waits the given seconds of unscaled time.</summary>
-    public class WaitForSecondsRealtime : CustomYieldInstruction
-    {
+        readonly float _seconds;
         double _until = -1;
 
-        public WaitForSecondsRealtime(float time) { waitTime = time; }
+        public WaitForSecondsRealtime(float time) { _seconds = time; }
 
-        public float waitTime { get; set; }
+        public object Current => null;
 
-        public override bool keepWaiting
+        public bool MoveNext()
         {
-            get
-            {
-                if (_until < 0) _until = Time._unscaledTime + waitTime;
-                bool wait = Time._unscaledTime < _until - 1e-6;
-                if (!wait) _until = -1;
-                return wait;
-            }
+            if (_until < 0) _until = Time._unscaledTime + _seconds;
+            bool wait = Time._unscaledTime < _until - 1e-6;
+            if (!wait) _until = -1;
+            return wait;
         }
 
-        public override void Reset() { _until = -1; }
+        public void Reset() { _until = -1; }
     }
 }

@@ -14,7 +14,7 @@ namespace UnityEngine
         internal static readonly List<GameObject> Objects = new List<GameObject>();
         internal static readonly List<ScriptableObject> Assets = new List<ScriptableObject>();
         static readonly List<Coroutine> _routines = new List<Coroutine>();
-        static readonly List<(Object obj, double due)> _doomed = new List<(Object, double)>();
+        static readonly List<Object> _doomed = new List<Object>();
         static readonly Dictionary<(Type, string), MethodInfo> _messages = new Dictionary<(Type, string), MethodInfo>();
         internal static readonly HashSet<Type> Bases = new HashSet<Type> { typeof(object), typeof(Object), typeof(Component), typeof(Behaviour), typeof(MonoBehaviour), typeof(ScriptableObject) };
         static double _fixedTime;
@@ -112,16 +112,16 @@ namespace UnityEngine
             Call(so, "OnEnable");
         }
 
-        internal static void DestroyLater(Object obj, float t) => _doomed.Add((obj, Time._time + t));
+        internal static void DestroyLater(Object obj) => _doomed.Add(obj);
 
+        // Destroys what was marked this frame, and what those destroys mark in turn.
         static void DestroyDue()
         {
-            while (true)
+            while (_doomed.Count > 0)
             {
-                var due = _doomed.Where(d => d.due <= Time._time + 1e-6).ToList();
-                if (due.Count == 0) return;
-                _doomed.RemoveAll(d => d.due <= Time._time + 1e-6);
-                foreach (var d in due) Kill(d.obj);
+                Object[] due = _doomed.ToArray();
+                _doomed.Clear();
+                foreach (Object obj in due) Kill(obj);
             }
         }
 

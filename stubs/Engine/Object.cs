@@ -30,8 +30,7 @@ namespace UnityEngine
         public override int GetHashCode() => base.GetHashCode();
         public override string ToString() => _dead ? "null" : $"{name} ({GetType().FullName})";
 
-        public static void Destroy(Object obj) => Destroy(obj, 0f);
-        public static void Destroy(Object obj, float t) { if (obj != null) EngineLoop.DestroyLater(obj, t); }
+        public static void Destroy(Object obj) { if (obj != null) EngineLoop.DestroyLater(obj); }
 
         public static T FindObjectOfType<T>() where T : Object => FindObjectsOfType<T>().FirstOrDefault();
 

@@ -10,7 +10,6 @@ namespace UnityEngine
         public static float deltaTime { get; internal set; }
         public static float unscaledDeltaTime { get; internal set; }
         public static float time => (float)_time;
-        public static float unscaledTime => (float)_unscaledTime;
         public static float timeSinceLevelLoad => (float)_sinceLevelLoad;
         public static int frameCount { get; internal set; }
         public static float timeScale { get; set; } = 1f;
