@@ -10,6 +10,8 @@ public class CharacterAI : MonoBehaviour
 
     private float _pausedTime;
     private float _forcedTargetTime;
+    private float _panicTime;
+    private State _stateBeforePanic;
 
     public Unit Target { get; private set; }
     public State CurrentState { get; private set; }
@@ -20,6 +22,15 @@ public class CharacterAI : MonoBehaviour
     private void Update()
     {
         _pausedTime -= Time.deltaTime;
+        // A panic with a time ends when it runs out, and the state before it comes back.
+        if (_panicTime > 0f)
+        {
+            _panicTime -= Time.deltaTime;
+            if (_panicTime <= 0f && CurrentState == State.Panicking)
+            {
+                CurrentState = _stateBeforePanic;
+            }
+        }
         // A forced target is dropped when its time runs out.
         if (_forcedTargetTime > 0f)
         {
@@ -59,9 +70,15 @@ public class CharacterAI : MonoBehaviour
         CurrentState = State.Fleeing;
     }
 
-    public void Panic()
+    // Panics for good, or for the given seconds.
+    public void Panic(float seconds = 0f)
     {
+        if (_panicTime <= 0f)
+        {
+            _stateBeforePanic = CurrentState;
+        }
         CurrentState = State.Panicking;
+        _panicTime = seconds;
     }
 
     public void ChangeOverridenAttacks(CharacterMovementState[] closeRange, CharacterMovementState[] longRange)

@@ -143,7 +143,7 @@ public class CharacterMovement : MonoBehaviour
     {
         if (AI != null)
         {
-            AI.Panic();
+            AI.Panic(seconds);
         }
         if (stun)
         {

@@ -28,11 +28,15 @@ public class Health : MonoBehaviour
 
     public void TakeDamage(Damage damage)
     {
-        if (_invulnerableTime > 0f || !IsAlive)
+        if (_invulnerableTime > 0f)
         {
             return;
         }
-        SetHealth(CurrentHealth - damage.amount);
+        // A corpse keeps its 0 health and its one death, but its bodies still take the force.
+        if (IsAlive)
+        {
+            SetHealth(CurrentHealth - damage.amount);
+        }
         foreach (Rigidbody body in GetComponentsInChildren<Rigidbody>())
         {
             body.velocity += damage.force;

@@ -38,6 +38,9 @@ public class StampTests : SceneTest
     {
         Unit hero = Stamper();
         Unit near = Character("Near", FactionType.Enemy, new Vector3(2f, 0f, 0f)), far = Character("Far", FactionType.Enemy, new Vector3(3f, 0f, 0f)), upstairs = Character("Up", FactionType.Enemy, new Vector3(0f, 4f, 0f));
+        Unit corpse = Character("Corpse", FactionType.Enemy, new Vector3(-1f, 0f, 0f));
+        corpse.Health.TakeDamage(new Damage(null, 99f, DamageType.Melee));
+        corpse.Movement.Torso.velocity = Vector3.zero;
         GameObject prop = Make("Chair");
         prop.transform.position = new Vector3(1f, 1f, 0f);
         Rigidbody body = prop.AddComponent<Rigidbody>();
@@ -48,6 +51,7 @@ public class StampTests : SceneTest
         Assert.True(Land(hero, 8, 1f));
         Assert.Equal(0f, Time.timeScale);
         Assert.True(near.Movement.IsStunned && near.Movement.Torso.velocity.y > 2f);
+        Assert.True(corpse.Movement.IsStunned && corpse.Movement.Torso.velocity.y > 2f);
         Assert.False(far.Movement.IsStunned || upstairs.Movement.IsStunned);
         Assert.Equal(1.6f, body.velocity.y, 0.001f);
         Assert.Equal(0f, hero.Movement.RightHand.velocity.x);
