@@ -151,10 +151,9 @@ public class CharacterHealthTrigger : MonoBehaviour
                 Trigger();
                 _triggerWhenSixthHealth = false;
             }
-            // Only updated on a drop, so a heal keeps the older, higher value and further damage
-            // has to fall below it.
-            _currentHealth = _health.CurrentHealth;
         }
+        // Updated every frame, so a heal raises the value and the next hit counts again.
+        _currentHealth = _health.CurrentHealth;
         // Death is tracked apart from the hurt checks; _isAlive turns false only here, so with
         // _triggerWhenDead off the hurt checks go on after death.
         if (_triggerWhenDead && _isAlive && !_health.IsAlive)

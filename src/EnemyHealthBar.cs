@@ -27,10 +27,10 @@ public class EnemyHealthBar : SingletonBehaviour<EnemyHealthBar>
     private void Update()
     {
 
-        if(enemyHealth != null && enemyHealth.IsAlive && barHolder.activeSelf == false)
+        if(enemyHealth != null && enemyHealth.IsAlive)
         {
             barHolder.SetActive(true);
-            // Each time the bar reappears the two-second countdown starts again.
+            // While an enemy lives the two-second countdown stays full, also for a new enemy.
             disappearDelay = 2;
         }
         else if (enemyHealth == null || enemyHealth.IsAlive == false)

@@ -160,7 +160,7 @@ public class SendAnimationMessages : MonoBehaviour {
 		    AddTorqueForTime.AddTorque(_movement.LeftLeg.gameObject, SnapAxis.X, messageData.speed, messageData.time);
 	    }
 	    AddForceForTime.AddForce(_movement.LeftLeg.gameObject, messageData.force.WithX(messageData.force.x * _movement.FacingDirection) * _walkForcesM, -Vector3.up*0.3f, messageData.time);
-	    _movement.LeftLeg.AddForceAtPosition(messageData.instantForce.WithX(messageData.instantForce.x * _movement.FacingDirection),  _movement.LeftLeg.transform.TransformDirection((Vector3.up + Vector3.forward)) * 0.6f, ForceMode.VelocityChange); // z offset is due to the current camera angle
+	    _movement.LeftLeg.AddForceAtPosition(messageData.instantForce.WithX(messageData.instantForce.x * _movement.FacingDirection),  _movement.LeftLeg.transform.position + _movement.LeftLeg.transform.TransformDirection((Vector3.up + Vector3.forward)) * 0.6f, ForceMode.VelocityChange); // z offset is due to the current camera angle
     }
     
     public void PushRightLeg(AnimationMessageData messageData) {
@@ -168,7 +168,7 @@ public class SendAnimationMessages : MonoBehaviour {
 		    AddTorqueForTime.AddTorque(_movement.RightLeg.gameObject, SnapAxis.X, messageData.speed, messageData.time);
 	    }
 	    AddForceForTime.AddForce(_movement.RightLeg.gameObject, messageData.force.WithX(messageData.force.x * _movement.FacingDirection) * _walkForcesM, -Vector3.up*0.3f, messageData.time);
-	    _movement.RightLeg.AddForceAtPosition(messageData.instantForce.WithX(messageData.instantForce.x * _movement.FacingDirection),  _movement.RightLeg.transform.TransformDirection((Vector3.up + Vector3.forward)) * 0.6f, ForceMode.VelocityChange); // z offset is due to the current camera angle
+	    _movement.RightLeg.AddForceAtPosition(messageData.instantForce.WithX(messageData.instantForce.x * _movement.FacingDirection),  _movement.RightLeg.transform.position + _movement.RightLeg.transform.TransformDirection((Vector3.up + Vector3.forward)) * 0.6f, ForceMode.VelocityChange); // z offset is due to the current camera angle
     }
     
     public void SpinSpineForward() {

@@ -34,5 +34,9 @@ public class SlowXForTime : MonoBehaviour
             // dt*m is above 1 the sign flips.
             _rigidbody.velocity = _rigidbody.velocity.WithX(_rigidbody.velocity.x * (1f - Time.deltaTime * _slowM));
         }
+        else
+        {
+            Destroy(this);
+        }
     }
 }

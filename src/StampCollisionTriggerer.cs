@@ -44,9 +44,9 @@ public class StampCollisionTriggerer : MonoBehaviour
                     // Several colliders can share one rigidbody; the list makes sure each body
                     // gets pushed only once.
                     List<Rigidbody> doneBodies = new List<Rigidbody>();
-                    // The box is centred at x=0 at the unit's floor height (4 units per floor) and
+                    // The box is centred on the unit's x at its floor height (4 units per floor) and
                     // uses layer mask 257.
-                    foreach (Collider c in Physics.OverlapBox(new Vector3(0, _unit.Floor * 4 + 1.5f, 0), new Vector3(2.3f, 2f, 6f), Quaternion.identity, 257))
+                    foreach (Collider c in Physics.OverlapBox(new Vector3(_unit.Position.x, _unit.Floor * 4 + 1.5f, 0), new Vector3(2.3f, 2f, 6f), Quaternion.identity, 257))
                     {
                         Rigidbody r = c.GetComponentInParent<Rigidbody>();
                         if (r != null && !doneBodies.Contains(r))

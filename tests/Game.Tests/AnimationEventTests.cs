@@ -80,6 +80,18 @@ public class AnimationEventTests : SceneTest
     }
 
     [Fact]
+    public void LegPushesTurnEachLegAboutAPointOnThatLeg()
+    {
+        Fighter(-1);
+        _me.transform.position = new Vector3(5f, 4f, 0f);
+        var push = Data(d => d.instantForce = new Vector3(2f, 1f));
+        Send("PushLeftLeg", push);
+        Send("PushRightLeg", push);
+        Near(new Vector3(-0.6f, -1.2f, 1.2f), _me.LeftLeg.angularVelocity);
+        Near(_me.LeftLeg.angularVelocity, _me.RightLeg.angularVelocity);
+    }
+
+    [Fact]
     public void ForcePushHitsEachEnemyAheadOnceLouderIfVocal()
     {
         Fighter(-1);

@@ -64,6 +64,24 @@ public class StampTests : SceneTest
     }
 
     [Fact]
+    public void TheStampPushesTheBodiesAroundTheStamperNotThoseAtTheOrigin()
+    {
+        Unit hero = Stamper();
+        hero.transform.position = Vector3.right * 10f;
+        Rigidbody Box(float x)
+        {
+            GameObject box = Make("Box");
+            box.transform.position = new Vector3(x, 1f, 0f);
+            box.AddComponent<Collider>();
+            return box.AddComponent<Rigidbody>();
+        }
+        Rigidbody near = Box(11f), atOrigin = Box(0f);
+        Assert.True(Land(hero, 8, 1f));
+        Assert.True(near.velocity.y > 1f);
+        Assert.Equal(Vector3.zero, atOrigin.velocity);
+    }
+
+    [Fact]
     public void OnlyStaticHitsOnBlocksFromAboveOrOnLayerTenStampAndTheCooldownIsShared()
     {
         Unit hero = Stamper(), enemy = Character("Enemy", FactionType.Enemy, new Vector3(9f, 0f, 0f));

@@ -165,9 +165,9 @@ public class TalkingAndTriggerTests : SceneTest
         Frames(0.05f);
         h.ReceiveHealing(2f);
         Frames(0.05f);
-        // Two hits in a frame are one; 11 is above the 10 before the heal: no hurt; hurt twice; half and third
+        // Two hits in a frame are one; the heal is no hit, and 11 after it counts: hurt twice; half and third
         // at once; death once.
-        foreach (var (amount, fired) in new[] { (1f, 1), (2f, 2), (6f, 4), (3f, 5), (0f, 5) })
+        foreach (var (amount, fired) in new[] { (1f, 2), (2f, 2), (6f, 4), (3f, 5), (0f, 5) })
         {
             h.TakeDamage(Hit(amount));
             Frames(0.05f);
