@@ -77,10 +77,10 @@ public class ComboCounter : SingletonBehaviour<ComboCounter>
 			UpdateCombo(_currentCombo);
 			// With comboMultiplier 0.1, a combo of 23 gives level 2, and anything from 40 up stays
 			// at level 4, so comboLevelColors needs at least five entries.
-			int num = Mathf.Clamp(Mathf.FloorToInt((float)_currentCombo * comboMultiplier), 0, 4);
-			if (_currentComboLevel != num)
+			int comboLevel = Mathf.Clamp(Mathf.FloorToInt(_currentCombo * comboMultiplier), 0, 4);
+			if (_currentComboLevel != comboLevel)
 			{
-				_currentComboLevel = num;
+				_currentComboLevel = comboLevel;
 				_color = comboLevelColors[_currentComboLevel];
 				_flashTime = 0.2f;
 				// Level n plays sound n-1; levels with no matching sound stay silent instead of
@@ -103,11 +103,11 @@ public class ComboCounter : SingletonBehaviour<ComboCounter>
 			text.color = _color + Color.white * _flashTime * 2f;
 			if (_currentComboLevel > 0)
 			{
-				float num2 = Mathf.Clamp01(_flashTime * 2f);
-				float num3 = 1f + (float)_currentComboLevel * 0.5f;
+				float shakeFade = Mathf.Clamp01(_flashTime * 2f);
+				float levelScale = 1f + _currentComboLevel * 0.5f;
 				// The shake grows with level: at level 4 the factor is 3, so the offset can reach
 				// 24 units and shakes three times as fast.
-				text.transform.localPosition = _textPosition + new Vector3(Mathf.Sin(Time.time * 22f * num3) * num2 * 8f * num3, Mathf.Sin(Time.time * 24f * num3) * num2 * 8f * num3, 0f);
+				text.transform.localPosition = _textPosition + new Vector3(Mathf.Sin(Time.time * 22f * levelScale) * shakeFade * 8f * levelScale, Mathf.Sin(Time.time * 24f * levelScale) * shakeFade * 8f * levelScale, 0f);
 			}
 		}
 	}
@@ -133,9 +133,9 @@ public class ComboCounter : SingletonBehaviour<ComboCounter>
 				SingletonBehaviour<EffectsController>.Instance.CreateWhiteRing(heroMovement.Torso.worldCenterOfMass);
 				SingletonBehaviour<EffectsController>.Instance.CreateEmptyBottle(heroMovement.RightHandEnd.position.WithZ(-0.3f) + Vector3.up * 0.2f, heroMovement.Torso.velocity.WithY(heroMovement.Torso.velocity.y * 0.3f) * 1.2f - heroMovement.FacingDirection * 4 * Vector3.right + Vector3.up * 8f);
 				EffectsController.ApplyExplosionForce(heroMovement.Torso.worldCenterOfMass, 4.2f, 4f, heroMovement.Unit, heroMovement.Unit.Faction, heroMovement.Unit.Floor);
-				foreach (Unit allEnemiesOnFloor in SingletonBehaviour<UnitManager>.Instance.GetAllEnemiesOnFloor(heroMovement.Unit))
+				foreach (Unit enemy in SingletonBehaviour<UnitManager>.Instance.GetAllEnemiesOnFloor(heroMovement.Unit))
 				{
-					allEnemiesOnFloor.Movement.StartPanicking(false, 0.4f);
+					enemy.Movement.StartPanicking(false, 0.4f);
 				}
 			}
 		}

@@ -16,7 +16,7 @@ public class HUDHolder : SingletonBehaviour<HUDHolder>
 	{
 		if (_hiding)
 		{
-			base.transform.position -= Vector3.up * 90f * Time.deltaTime;
+			transform.position -= Vector3.up * 90f * Time.deltaTime;
 		}
 	}
 }
