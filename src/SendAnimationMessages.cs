@@ -542,9 +542,9 @@ public class SendAnimationMessages : MonoBehaviour {
 		if(data.forwardForce != 0f) {	
 			// This force is applied along the torso's forward axis. The local offset and direction
 			// make it follow the torso while it turns.
-			AddForceForTime siht = AddForceForTime.AddForce(_movement.Torso.gameObject, data.forwardForce*_movement.Torso.transform.forward / data.time, data.time, true);
-			siht.SetLocalOffset(Vector3.forward - Vector3.up*0.2f);
-			siht.SetLocalDirection();
+			AddForceForTime forwardPush = AddForceForTime.AddForce(_movement.Torso.gameObject, data.forwardForce*_movement.Torso.transform.forward / data.time, data.time, true);
+			forwardPush.SetLocalOffset(Vector3.forward - Vector3.up*0.2f);
+			forwardPush.SetLocalDirection();
 		}
 		
 		// ForcePush aims along FacingDirection. Flipping facing for the call aims the blast behind
@@ -976,14 +976,14 @@ public class SendAnimationMessages : MonoBehaviour {
 
 			// The lift runs at full strength until the last third of the time, then fades to zero.
 			// For example, with data.time 3 and 0.6 s left, the factor is 0.6.
-			float quad = Mathf.Clamp01(time * 3f / data.time);
+			float fade = Mathf.Clamp01(time * 3f / data.time);
 
 			foreach(var b in alreadyMovedBodies) {
 				if(b != null) {
 					// Damping each frame by deltaTime times 3 keeps lifted bodies hovering instead
 					// of flying off.
 					b.velocity *= 1f - Time.deltaTime * 3f;
-					b.AddForce(Vector3.up * data.force.y * (0.5f + 0.3f/b.mass) * (Time.deltaTime * quad), ForceMode.VelocityChange);
+					b.AddForce(Vector3.up * data.force.y * (0.5f + 0.3f/b.mass) * (Time.deltaTime * fade), ForceMode.VelocityChange);
 				}
 			}
 
@@ -992,9 +992,9 @@ public class SendAnimationMessages : MonoBehaviour {
 					a.Movement.Torso.velocity *= 1f - Time.deltaTime * 3f;
 					a.Movement.Spine1.velocity *= 1f - Time.deltaTime * 3f;
 					a.Movement.Spine2.velocity *= 1f - Time.deltaTime * 3f;
-					a.Movement.Torso.AddForce(Vector3.up * data.force.y * (1.5f * Time.deltaTime * quad), ForceMode.VelocityChange);
-					a.Movement.Spine1.AddForce(Vector3.up * data.force.y * (1.5f * Time.deltaTime * quad), ForceMode.VelocityChange);
-					a.Movement.Spine2.AddForce(Vector3.up * data.force.y * (2f * Time.deltaTime * quad), ForceMode.VelocityChange);
+					a.Movement.Torso.AddForce(Vector3.up * data.force.y * (1.5f * Time.deltaTime * fade), ForceMode.VelocityChange);
+					a.Movement.Spine1.AddForce(Vector3.up * data.force.y * (1.5f * Time.deltaTime * fade), ForceMode.VelocityChange);
+					a.Movement.Spine2.AddForce(Vector3.up * data.force.y * (2f * Time.deltaTime * fade), ForceMode.VelocityChange);
 				}
 			}
 			yield return new WaitForEndOfFrame();
