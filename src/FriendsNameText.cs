@@ -29,11 +29,11 @@ public class FriendsNameText : MonoBehaviour
             }
             else
             {
-                string _text = PlayerPrefs.GetString("friendName");
-                Debug.Log("Set friend text from player prefs "+ _text);
-                if (!_text.IsNullOrEmpty())
+                string savedName = PlayerPrefs.GetString("friendName");
+                Debug.Log("Set friend text from player prefs "+ savedName);
+                if (!savedName.IsNullOrEmpty())
                 {
-                    GetComponent<TextMeshPro>().text = _text.ToUpper();
+                    GetComponent<TextMeshPro>().text = savedName.ToUpper();
                 }
             }
             

@@ -41,9 +41,9 @@ public class JobStory : MonoBehaviour
             {
                 _noScenarios[i].SetActive(true);
                 // Each scenario needs a Button somewhere below it to take focus.
-                GameObject _button =_noScenarios[i].GetComponentInChildren<UnityEngine.UI.Button>().gameObject;
-                _eventSystem.SetSelectedGameObject(_button);
-                _eventSystem.firstSelectedGameObject = _button;
+                GameObject button = _noScenarios[i].GetComponentInChildren<UnityEngine.UI.Button>().gameObject;
+                _eventSystem.SetSelectedGameObject(button);
+                _eventSystem.firstSelectedGameObject = button;
             }
             else
             {

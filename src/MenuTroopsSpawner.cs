@@ -36,10 +36,10 @@ public class MenuTroopsSpawner : MonoBehaviour
         if(_spawnCounter > _spawnRate)
         {
             _spawnCounter = _spawnCounter - _spawnRate;
-            float _x = ((_rows - 1) * _xDist) / 2.0f;
-            // With 5 rows and spacing 2, _x is 4 and the columns sit at -4, -2, 0, 2, 4.
-            float _xx = -_x + (_spawnCount % _rows) * _xDist;
-            Instantiate(_thing, transform.position.PlusX(-_xx), Quaternion.identity, transform);
+            float halfWidth = ((_rows - 1) * _xDist) / 2.0f;
+            // With 5 rows and spacing 2, halfWidth is 4 and the columns sit at -4, -2, 0, 2, 4.
+            float columnX = -halfWidth + (_spawnCount % _rows) * _xDist;
+            Instantiate(_thing, transform.position.PlusX(-columnX), Quaternion.identity, transform);
             _spawnCount++;
         }
     }

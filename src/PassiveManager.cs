@@ -375,17 +375,17 @@ public class PassiveManager : SingletonBehaviour<PassiveManager> {
     //checks the increased max health per move, and returns the sumed total with the amount of moves you have
     public int CalculateIncreasedMaxHealth(int movesListCount)
     {
-        int per10Play = 0;
+        int healthPerMove = 0;
 
         for (int i = 0; i < activePassiveUpgrades.Count; i++)
         {
             if (activePassiveUpgrades[i].increaseMaxHealthPerMove)
             {
-                per10Play += 1;
+                healthPerMove += 1;
             }
         }
 
-        return per10Play * movesListCount;
+        return healthPerMove * movesListCount;
     }
     //Whether or not the ninja run passive is active
     public bool HasNinjaRun()

@@ -33,15 +33,15 @@ public class StoryContinue : MonoBehaviour
 
         if (!_isYes)
         {
-            GameObject _button = nextStory.GetComponentInChildren<Button>().gameObject;
-            _eventSystem.SetSelectedGameObject(_button);
-            _eventSystem.firstSelectedGameObject = _button;
+            GameObject button = nextStory.GetComponentInChildren<Button>().gameObject;
+            _eventSystem.SetSelectedGameObject(button);
+            _eventSystem.firstSelectedGameObject = button;
         }
         else
         {
-            GameObject _button = nextStory.GetComponentInChildren<TMP_InputField>().gameObject;
-            _eventSystem.SetSelectedGameObject(_button);
-            _eventSystem.firstSelectedGameObject = _button;
+            GameObject nameField = nextStory.GetComponentInChildren<TMP_InputField>().gameObject;
+            _eventSystem.SetSelectedGameObject(nameField);
+            _eventSystem.firstSelectedGameObject = nameField;
         }
 
         // This panel hides itself last, after focus has moved on.
