@@ -27,8 +27,8 @@ public class StartSeated : MonoBehaviour
     {
         if (!_hasSeated)
         {
-            // Looks 1 unit up and 1.4 forward in world space, radius 0.5, layer mask 256.
-            foreach (Collider c in Physics.OverlapSphere(transform.position + Vector3.up + Vector3.forward * 1.4f, 0.5f, 256))
+            // Looks 1 unit up and 1.4 forward in world space, radius 0.5, on the Blocks layer.
+            foreach (Collider c in Physics.OverlapSphere(transform.position + Vector3.up + Vector3.forward * 1.4f, 0.5f, (int)Layers.Blocks))
             {
                 if (c.GetComponentInParent<OfficeChair>() != null)
                 {
